@@ -50,7 +50,7 @@ public class BeginState : IGameLoopObject
         {
             // Dit is een beetje lelijk, maar het werkt.
             // Zoom uit wanneer je hier komt.
-            Camera.Zoom = 1;
+            BaseGame.Camera.Zoom = 1;
 
             // Ga naar PlayingState als de gebruiker op de startButton klikt.
             if ((GUI.Find("startButton") as Button).ButtonState == GUIButtonState.Released)

@@ -173,11 +173,11 @@ class Car : RoamingAI
         #region checkdestroylate
         if (!checkedCollision)
         {
-            checkedCollision = false;
+            checkedCollision = true;
             List<GameObject> tempList = (Parent as GameObjectList).List;
             for (int i = 0; i < tempList.Count; i++)
             {
-                if (CollidesWith(tempList[i] as SpriteGameObject))
+                if (tempList[i] != this && CollidesWith(tempList[i] as SpriteGameObject))
                     this.Destroy();
             }
         }

@@ -65,7 +65,7 @@ public class NPC : RoamingAI
         canShoot = true;
         wasAdded = false;
         hasStartedPath = false;
-        if (!reset) { //Dit staat wel/niet aan als je de NPCs wilt laten beginnen in de start dan wel niet
+        if (reset) { //Dit staat wel/niet aan als je de NPCs wilt laten beginnen in de start dan wel niet
             Reset();
         } else {
             health = 100;
