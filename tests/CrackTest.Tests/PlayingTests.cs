@@ -1,0 +1,248 @@
+using System;
+using System.IO;
+using System.Linq;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input;
+using Microsoft.Xna.Framework.Media;
+
+namespace CrackTest.Tests
+{
+    public class PlayingTests
+    {
+        public PlayingTests()
+        {
+            Play.NewGame();
+        }
+
+        private static void ToCity()
+        {
+            Play.Playing.UnlockTrigger("out");
+            Play.Touch("out");
+        }
+
+        private static T[] InWorld<T>()
+        {
+            return Play.Level.LevelWorld.List.OfType<T>().ToArray();
+        }
+
+        [Fact]
+        public void StartGameOpensHomeWithThePlayerAndTheHud()
+        {
+            Assert.Equal("Home", Play.Level.LevelName);
+            Assert.Equal(new Vector2(240, 304), Play.Player.Position);
+            Assert.Equal(2, BaseGame.Camera.Zoom);
+            var texts = PlayingState.GameWorld.List.OfType<TextGameObject>().Select(t => t.Text).ToArray();
+            Assert.Contains("KNIFE", texts);
+            Assert.Contains("Health: 50", texts);
+
+            Play.Frames(30);
+            Assert.True(BaseGame.Camera.Y > 0, "the camera follows the player down");
+        }
+
+        [Fact]
+        public void WallsStopThePlayerAndTheLevelHoldsHim()
+        {
+            Play.Frames(10, Keys.D);
+            Assert.Equal(260, Play.Player.Position.X);
+            Play.Frames(10, Keys.Left);
+            Assert.Equal(240, Play.Player.Position.X);
+
+            Play.Stand(5, 13);
+            Play.Frames(60, Keys.W);
+            Assert.InRange(Play.Player.Position.Y + 14, 12 * 16, 13 * 16);
+
+            Play.Player.Position = new Vector2(-40, 900);
+            Play.Frame();
+            Assert.Equal(new Vector2(0, Play.Level.TotalHeight - 16), Play.Player.Position);
+        }
+
+        [Fact]
+        public void GunsFireTowardTheCrosshairAndSwitch()
+        {
+            var player = Play.Player;
+            Play.Shoot(() => player.Position + new Vector2(40, 0));
+            Assert.True(player.CurrentGun.IsActive, "the knife stabs");
+
+            player.SwitchToGun("pistol");
+            player.CurrentGun.Ammo = 2;
+            Play.Shoot(() => player.Position + new Vector2(100, 8));
+            var bullet = player.BulletList.List.OfType<Bullet>().Single();
+            Assert.True(bullet.DirectionVector.X > 0.9f);
+            Assert.Equal(1, player.CurrentGun.Ammo);
+
+            Play.Press(Keys.Q);
+            Assert.Equal("knife", player.CurrentGun.Name);
+            Play.Press(Keys.E);
+            Assert.Equal("pistol", player.CurrentGun.Name);
+
+            Play.Shoot(() => player.Position + new Vector2(100, 8));
+            Assert.Equal("knife", player.CurrentGun.Name);
+
+            player.SwitchToGun("bazooka");
+            player.CurrentGun.Ammo = 1;
+            Play.Shoot(() => player.Position + new Vector2(100, 8));
+            for (int i = 0; i < 60 && !player.BulletList.List.OfType<Explosion>().Any(); i++)
+                Play.Frame();
+            Assert.NotEmpty(player.BulletList.List.OfType<Explosion>());
+        }
+
+        [Fact]
+        public void AmmoBoxesArmAndHealthPacksHeal()
+        {
+            ToCity();
+            var player = Play.Player;
+            player.Position = new Vector2(7 * 16, 7 * 16 - 8);
+            Play.Frame();
+            Assert.Equal("pistol", player.CurrentGun.Name);
+            Assert.Equal(30, player.CurrentGun.Ammo);
+
+            player.Position = new Vector2(3 * 16, 7 * 16 - 8);
+            Play.Frame();
+            Assert.Equal(80, player.Health);
+            Assert.Equal(5, Play.List("collectibles").List.Count);
+        }
+
+        [Fact]
+        public void TriggersOpenDialoguesImagesAndPortals()
+        {
+            Play.Touch("out");
+            Assert.Equal(MoveState.Entering, Play.Dialogue.State);
+            Play.ReadDialogue();
+            Assert.Equal("Home", Play.Level.LevelName);
+
+            Play.Touch("note");
+            Assert.Equal(MoveState.Entering, Play.Dialogue.State);
+            Play.ReadDialogue();
+            Assert.Equal("Quest: Go outside", Play.Quest);
+
+            Play.Touch("out");
+            Assert.Equal("City", Play.Level.LevelName);
+            Assert.Equal(new Vector2(6 * 16, 6 * 16), Play.Player.Position);
+            Assert.True(File.Exists(Path.Combine(AppContext.BaseDirectory, "save.xml")));
+
+            Play.Stand(35, 7);
+            Play.Frame();
+            Assert.Single(PlayingState.GameWorld.List.OfType<ImageOverlay>(), o => o.GetType() == typeof(ImageOverlay));
+            Play.Press(Keys.Space);
+            Assert.DoesNotContain(PlayingState.GameWorld.List, o => o.GetType() == typeof(ImageOverlay));
+        }
+
+        [Fact]
+        public void MAndNShowTheMaps()
+        {
+            var worldMap = PlayingState.GameWorld.List.OfType<WorldOverlay>().Single();
+            Play.Press(Keys.M);
+            Assert.True(PlayingState.minimap.Visible);
+            Play.Press(Keys.N);
+            Assert.True(worldMap.Visible);
+            Play.Press(Keys.M);
+            Play.Press(Keys.N);
+            Assert.False(PlayingState.minimap.Visible || worldMap.Visible);
+        }
+
+        [Fact]
+        public void NpcsArePlacedPedestriansWalkAndShotsHurt()
+        {
+            ToCity();
+            Assert.Equal(NPCState.QuestWaiting, Play.Npc("person1").State);
+            Assert.Equal(400, Play.Npc("person2").Health);
+            Assert.Equal(NPCState.Attacking, Play.Npc("thug").State);
+            Assert.Equal(150, Play.Npc("thug").Health);
+            Assert.True(Play.Npc("musician").Invincible);
+
+            var walkers = Play.List("npcs").List.Cast<NPC>().Where(n => n.ID == "npc").ToArray();
+            Assert.Equal(4, walkers.Length);
+            Play.Frames(2);
+            Vector2 start = walkers[0].Position;
+            Assert.True(Play.Level.PositionWalkable(new Point((int)start.X / 16, (int)start.Y / 16), "Pedestrian"));
+            Play.Frames(30);
+            Assert.All(walkers, n => Assert.Equal(NPCState.Walking, n.State));
+            Assert.NotEqual(start, walkers[0].Position);
+
+            var player = Play.Player;
+            player.SwitchToGun("pistol");
+            player.CurrentGun.Ammo = 5;
+            player.Position = walkers[0].Position + new Vector2(-40, 0);
+            Play.Shoot(() => walkers[0].Position + new Vector2(8, 8));
+            Play.Frames(3);
+            Assert.NotEqual(NPCState.Walking, walkers[0].State);
+            Assert.NotEmpty(InWorld<SimpleParticle>());
+        }
+
+        [Fact]
+        public void AttackingNpcsShootThePlayer()
+        {
+            ToCity();
+            Play.Player.Position = Play.Npc("thug").Position + new Vector2(60, 0);
+            Play.Frames(3);
+            Assert.NotEmpty(Play.List("enemy_bullets").List.OfType<Bullet>());
+        }
+
+        [Fact]
+        public void CarsDriveRunThePlayerOverAndExplode()
+        {
+            ToCity();
+            var cars = Play.List("cars");
+            Play.Frame();
+            var car = cars.List.OfType<Car>().First();
+            Vector2 start = car.Position;
+            Play.Frame();
+            Assert.InRange((car.Position - start).Length(), 1.4f, 1.6f);
+
+            var player = Play.Player;
+            player.Position = car.Position - new Vector2(6, 12);
+            Play.Frame();
+            Assert.Equal(PlayerState.RunOver, player.State);
+            Assert.Equal(45, player.Health);
+            Play.Frames(130);
+            Assert.Equal(PlayerState.Walking, player.State);
+
+            player.SwitchToGun("pistol");
+            player.CurrentGun.Ammo = 5;
+            player.Position = car.Position + car.Velocity * 10 + new Vector2(0, 30);
+            Play.Shoot(() => car.Position + car.Velocity * 3);
+            Play.Frames(5);
+            Assert.DoesNotContain(car, cars.List);
+            Assert.NotEmpty(InWorld<Explosion>());
+        }
+
+        [Fact]
+        public void ShotPropsBreak()
+        {
+            ToCity();
+            var can = InWorld<Hittable>().First();
+            var player = Play.Player;
+            player.SwitchToGun("pistol");
+            player.CurrentGun.Ammo = 5;
+            player.Position = can.Position + new Vector2(-40, -2);
+            Play.Shoot(() => can.Position + new Vector2(6, 7));
+            Play.Frames(5);
+            Assert.Equal(2, can.Sprite.SheetIndex);
+        }
+
+        [Fact]
+        public void DeathReloadsTheSaveAndF12Restarts()
+        {
+            ToCity();
+            var city = Play.Level;
+            Play.Player.Position = new Vector2(200, 40);
+            Play.Player.Health = 0;
+            Play.Frame();
+            Assert.Equal(50, Play.Player.Health);
+            Assert.Equal("City", Play.Level.LevelName);
+            Assert.NotSame(city, Play.Level);
+            Assert.InRange(Play.Player.Position.X, 90, 100);
+
+            Play.Press(Keys.F12);
+            Assert.Equal("Home", Play.Level.LevelName);
+            Assert.Equal(new Vector2(240, 304), Play.Player.Position);
+            Assert.False(File.Exists(Path.Combine(AppContext.BaseDirectory, "save.xml")));
+
+            bool music = TestGame.Music;
+            Play.Press(Keys.F1);
+            Assert.Equal(!music, TestGame.Music);
+            Play.Press(Keys.F1);
+            Assert.Equal(music, TestGame.Music);
+        }
+    }
+}
