@@ -159,13 +159,14 @@ namespace CrackTest.Tests
             Assert.All(walkers, n => Assert.Equal(NPCState.Walking, n.State));
             Assert.NotEqual(start, walkers[0].Position);
 
+            var thug = Play.Npc("thug");
             var player = Play.Player;
             player.SwitchToGun("pistol");
             player.CurrentGun.Ammo = 5;
-            player.Position = walkers[0].Position + new Vector2(-40, 0);
-            Play.Shoot(() => walkers[0].Position + new Vector2(8, 8));
+            player.Position = thug.Position + new Vector2(-40, 0);
+            Play.Shoot(() => thug.Position + new Vector2(8, 8));
             Play.Frames(3);
-            Assert.NotEqual(NPCState.Walking, walkers[0].State);
+            Assert.Equal(50, thug.Health);
             Assert.NotEmpty(InWorld<SimpleParticle>());
         }
 
