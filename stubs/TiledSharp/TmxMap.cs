@@ -120,11 +120,8 @@ namespace TiledSharp
         {
             Name = (string)layer.Attribute("name");
             Visible = (string)layer.Attribute("visible") != "0";
-            XElement data = layer.Element("data");
-            if ((string)data.Attribute("encoding") != "csv")
-                throw new NotSupportedException("Only CSV-encoded layers are read: " + Name);
             Tiles = new Collection<TmxLayerTile>();
-            string[] cells = data.Value.Split(new[] { ',', '\n', '\r', ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+            string[] cells = layer.Element("data").Value.Split(new[] { ',', '\n', '\r', ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
             for (int i = 0; i < cells.Length; i++)
                 Tiles.Add(new TmxLayerTile(uint.Parse(cells[i]), i % width, i / width));
         }
