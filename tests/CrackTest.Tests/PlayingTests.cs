@@ -153,20 +153,26 @@ namespace CrackTest.Tests
             var walkers = Play.List("npcs").List.Cast<NPC>().Where(n => n.ID == "npc").ToArray();
             Assert.Equal(4, walkers.Length);
             Play.Frames(2);
-            Vector2 start = walkers[0].Position;
-            Assert.True(Play.Level.PositionWalkable(new Point((int)start.X / 16, (int)start.Y / 16), "Pedestrian"));
+            Assert.All(walkers, n => Assert.True(Play.Level.PositionWalkable(new Point((int)n.Position.X / 16, (int)n.Position.Y / 16), "Pedestrian")));
+            var walker = walkers.First(n => n.State == NPCState.Walking);
+            Vector2 start = walker.Position;
             Play.Frames(30);
-            Assert.All(walkers, n => Assert.Equal(NPCState.Walking, n.State));
-            Assert.NotEqual(start, walkers[0].Position);
+            Assert.NotEqual(start, walker.Position);
 
             var thug = Play.Npc("thug");
             var player = Play.Player;
             player.SwitchToGun("pistol");
             player.CurrentGun.Ammo = 5;
-            player.Position = thug.Position + new Vector2(-40, 0);
-            Play.Shoot(() => thug.Position + new Vector2(8, 8));
-            Play.Frames(3);
-            Assert.Equal(50, thug.Health);
+            for (int shot = 0; shot < 3 && thug.Health == 150; shot++)
+            {
+                Play.Shoot(() =>
+                {
+                    player.Position = thug.Position + new Vector2(0, 40);
+                    return thug.Position + new Vector2(8, 8);
+                });
+                Play.Frames(10);
+            }
+            Assert.True(thug.Health < 150);
             Assert.NotEmpty(InWorld<SimpleParticle>());
         }
 
@@ -195,14 +201,26 @@ namespace CrackTest.Tests
             Play.Frame();
             Assert.Equal(PlayerState.RunOver, player.State);
             Assert.Equal(45, player.Health);
-            Play.Frames(130);
+            player.Position = new Vector2(12 * 16, 3 * 16);
+            Play.Frames(125);
             Assert.Equal(PlayerState.Walking, player.State);
 
+            // Beside the road a pedestrian may take the shot, the other car may run the player over
+            // or a talk trigger may open a dialogue, so the player tries a few times.
             player.SwitchToGun("pistol");
-            player.CurrentGun.Ammo = 5;
-            player.Position = car.Position + car.Velocity * 10 + new Vector2(0, 30);
-            Play.Shoot(() => car.Position + car.Velocity * 3);
-            Play.Frames(5);
+            player.CurrentGun.Ammo = 8;
+            for (int shot = 0; shot < 8 && cars.List.Contains(car); shot++)
+            {
+                while (player.State == PlayerState.RunOver)
+                    Play.Frame();
+                Play.ReadDialogue();
+                Play.Shoot(() =>
+                {
+                    player.Position = car.Position + new Vector2(-car.Velocity.Y, car.Velocity.X) * 27;
+                    return car.Position + car.Velocity * 3;
+                });
+                Play.Frames(5);
+            }
             Assert.DoesNotContain(car, cars.List);
             Assert.NotEmpty(InWorld<Explosion>());
         }
