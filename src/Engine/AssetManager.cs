@@ -55,7 +55,13 @@ namespace CrackGine
             object asset;
             if (!assets.TryGetValue(fileName, out asset))
             {
-                asset = load(FindFile(Path.Combine(contentManager.RootDirectory, fileName)));
+                // Names that differ only in letter case share the file found for them.
+                string path = Path.GetFullPath(FindFile(Path.Combine(contentManager.RootDirectory, fileName)));
+                if (!assets.TryGetValue(path, out asset))
+                {
+                    asset = load(path);
+                    assets.Add(path, asset);
+                }
                 assets.Add(fileName, asset);
             }
             return (T)asset;

@@ -20,7 +20,7 @@ namespace CrackTest.Tests
             var sheet = new SpriteSheet("Sprites/Tiles/floor@4", 6);
             Assert.Equal(16, sheet.CellWidth);
             Assert.Equal(new Rectangle(32, 0, 16, 16), sheet.SourceRectangle);
-            Assert.Equal(32, BaseGame.AssetManager.GetSprite("Sprites/ENEMY/Enemy@2").Width);
+            Assert.Same(BaseGame.AssetManager.GetSprite("Sprites/Enemy/enemy@2"), BaseGame.AssetManager.GetSprite("Sprites/ENEMY/Enemy@2"));
         }
 
         [Fact]
