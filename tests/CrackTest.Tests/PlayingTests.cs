@@ -87,6 +87,16 @@ namespace CrackTest.Tests
         }
 
         [Fact]
+        public void EveryGunHasAnAmmoBoxInALevel()
+        {
+            var boxed = Directory.GetFiles("Content/Levels", "*.tmx")
+                .Select(file => new TileLevel("Levels/" + Path.GetFileName(file)).LevelWorld.Find("collectibles") as GameObjectList)
+                .SelectMany(list => list.List.OfType<AmmoBox>().Select(box => box.GunType));
+            var guns = AllWeapons.LoadWeapons().Values.Where(gun => !gun.IsMelee).Select(gun => gun.Name);
+            Assert.Equal(guns.OrderBy(name => name), boxed.Distinct().OrderBy(name => name));
+        }
+
+        [Fact]
         public void AmmoBoxesArmAndHealthPacksHeal()
         {
             ToCity();
@@ -183,6 +193,19 @@ namespace CrackTest.Tests
             Play.Player.Position = Play.Npc("thug").Position + new Vector2(60, 0);
             Play.Frames(3);
             Assert.NotEmpty(Play.List("enemy_bullets").List.OfType<Bullet>());
+        }
+
+        [Fact]
+        public void AttackOnSightNpcsWaitUntilTheySeeThePlayer()
+        {
+            PlayingState.LevelManager.LoadLevel("Levels/mall.tmx");
+            var assassin = Play.Npc("assassin");
+            Play.Stand(3, 10);
+            Play.Frames(10);
+            Assert.Equal(NPCState.AttackOnSight, assassin.State);
+            Play.Stand(33, 12);
+            Play.Frame();
+            Assert.Equal(NPCState.Attacking, assassin.State);
         }
 
         [Fact]
