@@ -116,8 +116,6 @@ class Bullet : AnimatedGameObject
         // Raakt de kogel een tile waar niet doorheen geschoten kan worden, destroy hem dan.
         if (tile != null && !tile.Walkable && !tile.Shootable)
         {
-            // Several checks below can each call Destroy in the same frame, so Destroy can run
-            // more than once for one bullet.
             Destroy();
         }
 
@@ -126,11 +124,11 @@ class Bullet : AnimatedGameObject
             Destroy();
 
         // En hier kijken we of de kogel buiten het level komt.
-        if (position.X > levelWidth || position.X < 0 || position.Y < 0 || position.Y > levelHeight)
+        else if (position.X > levelWidth || position.X < 0 || position.Y < 0 || position.Y > levelHeight)
             Destroy();
 
         // Is de kogel te langzaam geworden, destroy hem dan ook.
-        if (velocity.Length() < 1)
+        else if (velocity.Length() < 1)
             Destroy();
 
         // Roep de parent (update) van onze class af.

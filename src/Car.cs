@@ -97,6 +97,7 @@ class Car : RoamingAI
                     HasBumped = true;
                     health -= bullet.Damage;
                     bullet.Destroy();
+                    i--;
                 }
             }
             else if (a is Explosion)

@@ -70,7 +70,8 @@ public class MinimapOverlay : ImageOverlay
     /// Constructer for the minimap
     /// </summary>
     public MinimapOverlay()
-        : base("Sprites/crosshair", "", 0)
+        // Just behind the top layer, so the player's dot in front of the map is still drawn.
+        : base("Sprites/crosshair", "", 0.001f)
     {
         walkableColor = Color.Black;
         portalColor = Color.Blue;
@@ -93,6 +94,8 @@ public class MinimapOverlay : ImageOverlay
         
         levelWidth = level.Width;
         levelHeight = level.Height;
+        if (map != null)
+            map.Dispose();
         map = new Texture2D(graphicsDevice, levelWidth, levelHeight);
         minimapArray = new Color[levelWidth * levelHeight];
 
@@ -191,7 +194,7 @@ public class MinimapOverlay : ImageOverlay
             Point playerCoordinates = new Point((int)((player.Position.X + player.middle.X) / 16), (int)((player.Position.Y + player.middle.Y) / 16));
 
             //Maakt en tekend het blokje op de coordinaten waar de speler zich bevind
-            DrawingHelper.DrawFilledRectangle(spriteBatch, new Rectangle(playerCoordinates.X + (int)position.X, playerCoordinates.Y + (int)position.Y, 4, 4), playerColor, Layer - 0.001f);
+            DrawingHelper.DrawFilledRectangle(spriteBatch, new Rectangle((int)(playerCoordinates.X * scale + position.X), (int)(playerCoordinates.Y * scale + position.Y), 4, 4), playerColor, Layer - 0.001f);
         }
 
         base.Draw(spriteBatch, gameTime);

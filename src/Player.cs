@@ -131,6 +131,9 @@ public class Player : AnimatedGameObject
                             }
                         }
                     }
+                    // A trigger that fired and may fire again keeps the guard up while it is stood on.
+                    else if (t.WasTriggered && t.CanBeRetriggered)
+                        triggered               = true;
 
                     // A locked portal still counts as touched, so the locked-area dialogue shows
                     // once per contact instead of every frame.

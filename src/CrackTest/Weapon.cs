@@ -11,6 +11,7 @@ namespace CrackTest
     public class Weapon : SpriteGameObject
     {
         private Vector2 startOrigin;
+        private bool startOriginSet;
 
         string name;
         string sound;
@@ -90,8 +91,11 @@ namespace CrackTest
 
             // The rest origin is captured on the first update rather than in the constructor, so
             // an origin assigned after construction becomes the rest point.
-            if (startOrigin == Vector2.Zero)
+            if (!startOriginSet)
+            {
                 startOrigin = Origin;
+                startOriginSet = true;
+            }
 
             if (Parent != null)
             {
@@ -145,11 +149,14 @@ namespace CrackTest
             }
 
 
-            // Requires the parent to be an AnimatedGameObject. The weapon is centred on the
-            // holder's sprite cell, plus PositionOffset.
+            // A weapon held by an AnimatedGameObject is centred on the holder's sprite cell, plus
+            // PositionOffset; one with no such holder stays where it is.
             AnimatedGameObject player = Parent as AnimatedGameObject;
-            Vector2 newPosition = player.Position + new Vector2(player.Sprite.CellWidth / 2, player.Sprite.CellHeight/2) + PositionOffset;
-            Position = newPosition;
+            if (player != null)
+            {
+                Vector2 newPosition = player.Position + new Vector2(player.Sprite.CellWidth / 2, player.Sprite.CellHeight/2) + PositionOffset;
+                Position = newPosition;
+            }
 
             base.Update(gameTime);
         }

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 
@@ -84,6 +85,15 @@ namespace CrackTest.Tests
             for (int i = 0; i < 60 && !player.BulletList.List.OfType<Explosion>().Any(); i++)
                 Play.Frame();
             Assert.NotEmpty(player.BulletList.List.OfType<Explosion>());
+
+            // A grenade that rolls to a stop against a wall explodes once.
+            var stop = new Vector2(88, 192.5f);
+            player.BulletList.Add(new Bullet(stop, new Vector2(0, -1)) { IsExplosive = true, BulletSpeed = 0.5f, BulletSpeedMultiply = 1 });
+            Play.Frame();
+            Assert.Single(player.BulletList.List.OfType<Explosion>(), e => e.Position == stop);
+
+            // A gun that no one holds yet updates on its own.
+            AllWeapons.LoadWeapons()["pistol"].Update(Play.Time);
         }
 
         [Fact]
@@ -130,8 +140,10 @@ namespace CrackTest.Tests
             Assert.Equal(new Vector2(6 * 16, 6 * 16), Play.Player.Position);
             Assert.True(File.Exists(Path.Combine(AppContext.BaseDirectory, "save.xml")));
 
+            // Standing on a trigger that may fire again shows its image once.
+            Play.List("specialTriggers").List.OfType<ImageTrigger>().Single().CanBeRetriggered = true;
             Play.Stand(35, 7);
-            Play.Frame();
+            Play.Frames(3);
             Assert.Single(PlayingState.GameWorld.List.OfType<ImageOverlay>(), o => o.GetType() == typeof(ImageOverlay));
             Play.Press(Keys.Space);
             Assert.DoesNotContain(PlayingState.GameWorld.List, o => o.GetType() == typeof(ImageOverlay));
@@ -141,8 +153,28 @@ namespace CrackTest.Tests
         public void MAndNShowTheMaps()
         {
             var worldMap = PlayingState.GameWorld.List.OfType<WorldOverlay>().Single();
+            var minimap = PlayingState.minimap;
+            Play.Stand(20, 16);
             Play.Press(Keys.M);
-            Assert.True(PlayingState.minimap.Visible);
+            Assert.True(minimap.Visible);
+
+            // The player's red dot lies on his tile of the map, which is drawn 1.25 times its size.
+            var device = BaseGame.Graphics.GraphicsDevice;
+            var target = new RenderTarget2D(device, BaseGame.Screen.X, BaseGame.Screen.Y);
+            var batch = new SpriteBatch(device);
+            device.SetRenderTarget(target);
+            device.Clear(Color.Transparent);
+            batch.Begin(SpriteSortMode.BackToFront, BlendState.AlphaBlend, SamplerState.PointClamp);
+            minimap.Draw(batch, Play.Time);
+            batch.End();
+            device.SetRenderTarget(null);
+            var pixels = new Color[target.Width * target.Height];
+            target.GetData(pixels);
+            int dot = Array.IndexOf(pixels, Color.Red);
+            Vector2 tile = new Vector2(20, 16);
+            Vector2 expected = (minimap.Position + tile * 1.25f) * BaseGame.Camera.Zoom;
+            Assert.InRange(dot % target.Width, expected.X - 2, expected.X + 2);
+            Assert.InRange(dot / target.Width, expected.Y - 2, expected.Y + 2);
             Play.Press(Keys.N);
             Assert.True(worldMap.Visible);
             Play.Press(Keys.M);
