@@ -165,15 +165,15 @@ class MusicState : IGameLoopObject
             HandleInput();
             gameWorld.Update(gameTime);
             
-            bool temp = false;
+            bool notesLeft = false;
             // The song is done once the camera has passed the right edge of every note.
             foreach (SpriteGameObject circle in ((gameWorld.Find("circles") as GameObjectList).List))
             {
                 if (BaseGame.Camera.X < circle.Position.X + circle.Sprite.CellWidth)
-                    temp = true;
+                    notesLeft = true;
             }
           
-            if (!temp)
+            if (!notesLeft)
                 done = true;
            
         }

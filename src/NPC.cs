@@ -83,11 +83,11 @@ public class NPC : RoamingAI
 
         // This draws from 0 to the cell count. With 4 cells, 0 means a bare head (1 in 5) and 1 to
         // 4 pick sheet index 0 to 3.
-        int test = BaseGame.Random.Next((headgear.Sprite.TotalWidth / headgear.Sprite.CellWidth) + 1);
-        if (test == 0 || myType == NPCType.Assassin) {
+        int headgearChoice = BaseGame.Random.Next((headgear.Sprite.TotalWidth / headgear.Sprite.CellWidth) + 1);
+        if (headgearChoice == 0 || myType == NPCType.Assassin) {
             headgear.Visible = false;
         } else {
-            headgear.Sprite.SheetIndex = test - 1;
+            headgear.Sprite.SheetIndex = headgearChoice - 1;
         }
 
         

@@ -238,20 +238,20 @@ public class Player : AnimatedGameObject
         foreach (SpriteGameObject item in itemList.List) {
             if (CollidesWith(item)) {
                 if (item is AmmoBox) {
-                    var thing               = item as AmmoBox;
-                    var gun                 = weaponList[thing.GunType];
+                    var ammoBox             = item as AmmoBox;
+                    var gun                 = weaponList[ammoBox.GunType];
                     // An ammo box switches to its gun even when that gun was empty.
-                    SwitchToGun(thing.GunType);
-                    gun.Ammo                += thing.AmmoAmount;
+                    SwitchToGun(ammoBox.GunType);
+                    gun.Ammo                += ammoBox.AmmoAmount;
                     // Removing from the list invalidates the foreach enumerator, so break right
                     // after. At most one pickup is taken per frame.
-                    itemList.List.Remove(thing);
+                    itemList.List.Remove(ammoBox);
                     break;
                 }
                 if (item is HealthPack) {
-                    var thing               = item as HealthPack;
-                    health                  += thing.HealAmount;
-                    itemList.List.Remove(thing);
+                    var healthPack          = item as HealthPack;
+                    health                  += healthPack.HealAmount;
+                    itemList.List.Remove(healthPack);
                     break;
                 }
             }
@@ -326,15 +326,13 @@ public class Player : AnimatedGameObject
 
         // Move camera
         var newCamPos               = (position+middle)*0.8f + (cross.Position + BaseGame.Camera.Position)*0.2f;
-        // camY is computed from the X axis and camX from the Y axis, and they are assigned
-        // crosswise below, so Camera.X still follows X. Each axis is clamped so the view never
-        // shows past the level edge.
-        int camY                    = (int)MathHelper.Clamp( newCamPos.X - BaseGame.Camera.CameraView.Width/BaseGame.Camera.Zoom/2, 0, PlayingState.LevelManager.CurrentLevel.TotalWidth - BaseGame.Screen.X / BaseGame.Camera.Zoom ); 
-        int camX                    = (int)MathHelper.Clamp( newCamPos.Y - BaseGame.Camera.CameraView.Height/BaseGame.Camera.Zoom/2, 0, PlayingState.LevelManager.CurrentLevel.TotalHeight - BaseGame.Screen.Y / BaseGame.Camera.Zoom  );
+        // Each axis is clamped so the view never shows past the level edge.
+        int camX                    = (int)MathHelper.Clamp( newCamPos.X - BaseGame.Camera.CameraView.Width/BaseGame.Camera.Zoom/2, 0, PlayingState.LevelManager.CurrentLevel.TotalWidth - BaseGame.Screen.X / BaseGame.Camera.Zoom ); 
+        int camY                    = (int)MathHelper.Clamp( newCamPos.Y - BaseGame.Camera.CameraView.Height/BaseGame.Camera.Zoom/2, 0, PlayingState.LevelManager.CurrentLevel.TotalHeight - BaseGame.Screen.Y / BaseGame.Camera.Zoom  );
         // Integer division by 5 moves the camera a fifth of the gap each frame, e.g. a gap of 100
         // moves 20. Gaps under 5 move nothing, so the camera can stop up to 4 pixels short.
-        BaseGame.Camera.X           += (camY - BaseGame.Camera.X)/5;
-        BaseGame.Camera.Y           += (camX - BaseGame.Camera.Y)/5;
+        BaseGame.Camera.X           += (camX - BaseGame.Camera.X)/5;
+        BaseGame.Camera.Y           += (camY - BaseGame.Camera.Y)/5;
         
         // The 16 keeps the player one tile inside the right and bottom edges.
         position.X                  = MathHelper.Clamp(position.X, 0, PlayingState.LevelManager.CurrentLevel.TotalWidth-16);

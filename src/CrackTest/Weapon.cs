@@ -105,9 +105,9 @@ namespace CrackTest
                     // screen space, so the camera position is added to compare it with the
                     // world-space weapon position.
                     Crosshair crosshair = MyWorld.Find("crosshair") as Crosshair;
-                    Vector2 diffference = crosshair.Position + BaseGame.Camera.Position - Position;
+                    Vector2 difference = crosshair.Position + BaseGame.Camera.Position - Position;
 
-                    Rotation = (float)Math.Atan2(diffference.Y, diffference.X);
+                    Rotation = (float)Math.Atan2(difference.Y, difference.X);
                 }
             }
 
@@ -151,10 +151,10 @@ namespace CrackTest
 
             // A weapon held by an AnimatedGameObject is centred on the holder's sprite cell, plus
             // PositionOffset; one with no such holder stays where it is.
-            AnimatedGameObject player = Parent as AnimatedGameObject;
-            if (player != null)
+            AnimatedGameObject holder = Parent as AnimatedGameObject;
+            if (holder != null)
             {
-                Vector2 newPosition = player.Position + new Vector2(player.Sprite.CellWidth / 2, player.Sprite.CellHeight/2) + PositionOffset;
+                Vector2 newPosition = holder.Position + new Vector2(holder.Sprite.CellWidth / 2, holder.Sprite.CellHeight/2) + PositionOffset;
                 Position = newPosition;
             }
 
