@@ -69,12 +69,12 @@ class Bullet : AnimatedGameObject
 
         // Angles in the left half-plane, including exactly pi, face left. For example, direction
         // (-1, 0) gives Atan2 = pi.
-        bool boolRotation = (rotation < -Math.PI / 2 && rotation > -Math.PI) ||
+        bool facesLeft = (rotation < -Math.PI / 2 && rotation > -Math.PI) ||
             (rotation > Math.PI / 2 && rotation < Math.PI) ||
             (Math.Abs(rotation - Math.PI) < 0.0001);
 
         // Zet de kogel aan de goede kant.
-        if (boolRotation)
+        if (facesLeft)
             bulletDir = MoveDirection.Left;
         else
             bulletDir = MoveDirection.Right;
@@ -95,10 +95,10 @@ class Bullet : AnimatedGameObject
         bulletSpeed *= bulletSpeedMultiply;
         // With the multiplier unset it is 0, so speed and velocity drop to 0 and the bullet is
         // destroyed on its first Update.
-        bulletSpeed = (float)Math.Min(20, bulletSpeed);
+        bulletSpeed = Math.Min(20, bulletSpeed);
         // While range-limited, each frame subtracts the distance moved, e.g. speed 10 with range
         // 100 lasts about ten frames.
-        velocity = directionVector * bulletSpeed; ;
+        velocity = directionVector * bulletSpeed;
 
         // Meten we de laatste reistand?
         if (travelDistance != -1)

@@ -90,7 +90,7 @@ class Car : RoamingAI
             GameObject a = player.BulletList.List[i];
             if (a is Bullet)
             {
-                Bullet bullet = (Bullet)player.BulletList.List[i];
+                Bullet bullet = (Bullet)a;
                 // A bullet hurts the car only when it is destroyed on hit.
                 if (CollidesWith(bullet) && bullet.DestroyOnHit)
                 {

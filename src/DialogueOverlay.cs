@@ -165,7 +165,7 @@ class DialogueOverlay : GameObject
         else if (curMoveState == MoveState.TextEntering)
         {
             // Incoming text stops at 200 screen pixels from the lower bar's left edge.
-            if (text.Position.X < (rectBelow.X) * BaseGame.Camera.Zoom + 200)
+            if (text.Position.X < rectBelow.X * BaseGame.Camera.Zoom + 200)
             {
                 text.Velocity = Vector2.Zero;
                 curMoveState = MoveState.Standing;
@@ -175,7 +175,7 @@ class DialogueOverlay : GameObject
         // In these states the text follows the lower bar; while sliding it moves by its own
         // velocity.
         if (curMoveState == MoveState.Standing || curMoveState == MoveState.Leaving || curMoveState == MoveState.Waiting)
-            text.Position = new Vector2(((rectBelow.X)) * BaseGame.Camera.Zoom + 100, (rectBelow.Y) * BaseGame.Camera.Zoom + barHeight - 50);
+            text.Position = new Vector2(rectBelow.X * BaseGame.Camera.Zoom + 100, rectBelow.Y * BaseGame.Camera.Zoom + barHeight - 50);
         else
             text.Position += text.Velocity;
 

@@ -167,7 +167,7 @@ class MusicState : IGameLoopObject
             
             bool notesLeft = false;
             // The song is done once the camera has passed the right edge of every note.
-            foreach (SpriteGameObject circle in ((gameWorld.Find("circles") as GameObjectList).List))
+            foreach (SpriteGameObject circle in (gameWorld.Find("circles") as GameObjectList).List)
             {
                 if (BaseGame.Camera.X < circle.Position.X + circle.Sprite.CellWidth)
                     notesLeft = true;

@@ -350,7 +350,7 @@ public class NPC : RoamingAI
                     velocity *= npcSpeed;
                 }
                 Tile tile = PlayingState.LevelManager.CurrentLevel.TileOnPixelPosition(position + normalizedVelocity * 20, "World");
-                if (tile == null || !tile.Walkable || tile == null)
+                if (tile == null || !tile.Walkable)
                     velocity *= -1;
             }
 

@@ -150,11 +150,9 @@ public class MinimapOverlay : ImageOverlay
         {
             if (trigger is Portal)
             {
-                Point coordinates = new Point();
-
                 // Pixel coordinates are divided by 16, the tile size, to find the portal's tile; a
                 // portal outside the level would index past the array.
-                coordinates = new Point(trigger.CollisionRectangle.X / 16, trigger.CollisionRectangle.Y / 16);
+                Point coordinates = new Point(trigger.CollisionRectangle.X / 16, trigger.CollisionRectangle.Y / 16);
 
                 //Voegt de kleuren van het minimap toe aan de minimapArray
                 minimapArray[(coordinates.Y * levelWidth) + coordinates.X] = portalColor;

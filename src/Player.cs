@@ -207,7 +207,7 @@ public class Player : AnimatedGameObject
                     // ends.
                     if (CollidesWith(car) && car.Velocity.Length() > 0.1f) {
                         this.SetAnimation("idle");
-                        this.rotation               = MathHelper.Pi/2;
+                        this.rotation               = MathHelper.PiOver2;
                         this.origin                 = new Vector2(sprite.CellWidth, sprite.CellHeight)/2f;
                         this.state                  = PlayerState.RunOver;
                         this.velocity               = car.Velocity*0.3f;

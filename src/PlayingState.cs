@@ -363,9 +363,7 @@ public class PlayingState : IGameLoopObject {
     public Trigger GetTrigger(string id) {
         GameObjectList lw = (LevelManager.CurrentLevel.LevelWorld.Find("specialTriggers") as GameObjectList);
 
-        Trigger t = (lw.Find(id) as Trigger);
-
-        return t;
+        return (lw.Find(id) as Trigger);
     }
 
     public NPC GetNPC(string id) {

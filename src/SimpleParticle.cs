@@ -60,7 +60,7 @@ class SimpleParticle : SpriteGameObject
         ySlowdown = 0.06f + (float)BaseGame.Random.NextDouble() * 0.02f;
         xSlowdown = 0.001f;
         // Lands 2 to 4 pixels below the start height, so particles scatter slightly on the floor.
-        dropOffset = (float)BaseGame.Random.NextDouble() * 2 + 2; ;
+        dropOffset = (float)BaseGame.Random.NextDouble() * 2 + 2;
         startPosition = position;
     }
 

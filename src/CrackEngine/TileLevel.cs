@@ -151,7 +151,7 @@ namespace CrackEngine
             }
 
             //See if the Worldobjects layer exists
-            if ((map.ObjectGroups).Contains("WorldObjects"))
+            if (map.ObjectGroups.Contains("WorldObjects"))
             {
                 //Loop through every worldobject in the layer
                 foreach (TmxObjectGroup.TmxObject obj in map.ObjectGroups["WorldObjects"].Objects)
@@ -482,7 +482,7 @@ namespace CrackEngine
 
             // Converts pixels to tile indices with 16-pixel tiles assumed, not map.TileWidth.
             // Floor keeps -1 pixels at tile -1, so it is rejected below instead of rounding to 0.
-            pos = new Vector2((float)Math.Floor(pos.X / (float)16), (float)Math.Floor(pos.Y / (float)16));
+            pos = new Vector2((float)Math.Floor(pos.X / 16), (float)Math.Floor(pos.Y / 16));
 
             // Out-of-map positions return null, as does an empty or hidden-layer cell.
             if (pos.X >= 0 && pos.X < this.map.Width && pos.Y < this.map.Height && pos.Y >= 0)

@@ -154,8 +154,7 @@ namespace CrackTest
             AnimatedGameObject holder = Parent as AnimatedGameObject;
             if (holder != null)
             {
-                Vector2 newPosition = holder.Position + new Vector2(holder.Sprite.CellWidth / 2, holder.Sprite.CellHeight/2) + PositionOffset;
-                Position = newPosition;
+                Position = holder.Position + new Vector2(holder.Sprite.CellWidth / 2, holder.Sprite.CellHeight/2) + PositionOffset;
             }
 
             base.Update(gameTime);
