@@ -166,31 +166,29 @@ public class AllWeapons
         vuvuzela.PositionOffset = new Vector2(0, -5);
         output.Add(vuvuzela.Name, vuvuzela);
 
-        // The variable is called rocketlauncher, but the sprite, Name and ammo are all for the
-        // grenade launcher, so it is looked up as "grenadelauncher".
-        Weapon rocketlauncher = new Weapon("Sprites/Guns/grenadelauncher");
-        rocketlauncher.Accuracy = 0.1f;
-        rocketlauncher.Ammo = 0;
-        rocketlauncher.Damage = 5;
-        rocketlauncher.BulletsPerShot = 1;
-        rocketlauncher.Origin = new Vector2(3, rocketlauncher.Sprite.CellHeight / 2);
-        rocketlauncher.ShakeIntensity = 7;
-        rocketlauncher.ShakeTime = 0.2;
-        rocketlauncher.AmmoName = "grenades";
-        rocketlauncher.Name = "grenadelauncher";
-        rocketlauncher.Kickback = new Vector2(4, 0);
-        rocketlauncher.TimeBetweenShots = 1.5;
-        rocketlauncher.PlayerKickback = 1;
-        rocketlauncher.ExplosiveBullets = true;
-        rocketlauncher.ExplosiveDamage = 50;
-        rocketlauncher.DropsShells = false;
-        rocketlauncher.BulletSpeed = 8;
+        Weapon grenadelauncher = new Weapon("Sprites/Guns/grenadelauncher");
+        grenadelauncher.Accuracy = 0.1f;
+        grenadelauncher.Ammo = 0;
+        grenadelauncher.Damage = 5;
+        grenadelauncher.BulletsPerShot = 1;
+        grenadelauncher.Origin = new Vector2(3, grenadelauncher.Sprite.CellHeight / 2);
+        grenadelauncher.ShakeIntensity = 7;
+        grenadelauncher.ShakeTime = 0.2;
+        grenadelauncher.AmmoName = "grenades";
+        grenadelauncher.Name = "grenadelauncher";
+        grenadelauncher.Kickback = new Vector2(4, 0);
+        grenadelauncher.TimeBetweenShots = 1.5;
+        grenadelauncher.PlayerKickback = 1;
+        grenadelauncher.ExplosiveBullets = true;
+        grenadelauncher.ExplosiveDamage = 50;
+        grenadelauncher.DropsShells = false;
+        grenadelauncher.BulletSpeed = 8;
         // Bullet speed is multiplied by 0.94 each step, so from 8 it falls to about 7.5, then 7.1,
         // and grenades roll to a stop instead of flying on.
-        rocketlauncher.BulletSpeedMultiply = 0.94f;
-        rocketlauncher.DestroyBulletOnHit = false;
-        rocketlauncher.BulletImage = "Sprites/Bullets/grenade@2";
-        output.Add(rocketlauncher.Name, rocketlauncher);
+        grenadelauncher.BulletSpeedMultiply = 0.94f;
+        grenadelauncher.DestroyBulletOnHit = false;
+        grenadelauncher.BulletImage = "Sprites/Bullets/grenade@2";
+        output.Add(grenadelauncher.Name, grenadelauncher);
 
         Weapon shotgun = new Weapon("Sprites/Guns/shotgun");
         shotgun.Accuracy = 0.3f;
